@@ -3,6 +3,13 @@ using UnityEngine;
 
 public partial class Background : MonoBehaviour {
 
+	private List<GameObject> ColorObjs;
+	public GameObject Red;
+	public GameObject Yellow;
+	public GameObject Blue;
+	public GameObject Player1;
+	public GameObject Player2;
+
 	/// <summary>
 	/// Fields are set in the constructor, so ColorObjs is a non-null empty list before any wave is
 	/// added.

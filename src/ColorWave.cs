@@ -2,6 +2,10 @@ using UnityEngine;
 
 public partial class ColorWave : MonoBehaviour {
 
+  private PolygonCollider2D MyCollider;
+  private GameObject[] Platforms;
+  public Sprite PlatformSprite;
+
   /// <summary>
   /// Platforms are found once, so platforms created later are never switched.
   /// </summary>

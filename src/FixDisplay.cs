@@ -2,6 +2,9 @@ using UnityEngine;
 
 public partial class FixDisplay : MonoBehaviour {
 
+	private int ScreenSizeX;
+	private int ScreenSizeY;
+
 	void RescaleCamera() {		
 		// This skips the work when the window size has not changed since the last rescale.
 		if (Screen.width == ScreenSizeX && Screen.height == ScreenSizeY) {

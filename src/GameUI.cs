@@ -2,6 +2,9 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class GameUI : MonoBehaviour {
+    private bool pausing;
+    public GameObject PausePanel;
+
     void Update () {
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{

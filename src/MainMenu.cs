@@ -3,6 +3,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class MainMenu : MonoBehaviour {
+	private List<GameObject> ColorObjs;
+	public GameObject Red;
+	public GameObject Yellow;
+	public GameObject Blue;
+	private float nextWaveTime;
+	private int lastColor;
+
 	/// <summary>
 	/// The constructor sets up ColorObjs so Update can iterate over it before any wave exists.
 	/// </summary>

@@ -3,6 +3,18 @@ using UnityEngine.SceneManagement;
 
 public partial class Player1 : MonoBehaviour {
 
+    public float JumpSpeed;
+    public float MoveSpeed;
+    private int isGrounded;
+    private float lastSwitchTime;
+    public AudioClip JumpSound;
+    public AudioClip MoveSound;
+    public AudioClip WaveSound;
+    public Sprite JumpSprite;
+    public Sprite MoveSprite;
+    public Background Background;
+    public GameObject Bottom;
+
     public Player1()
     {
         // These constructor values may be overridden by values serialized in the scene.

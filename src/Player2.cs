@@ -2,6 +2,22 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public partial class Player2 : MonoBehaviour {
+    public float JumpSpeed;
+    public float MoveSpeed;
+    private int isGrounded;
+    private float lastSwitchTime;
+    public AudioClip JumpSound;
+    public AudioClip MoveSound;
+    public AudioClip WaveSound;
+    public Sprite JumpSprite;
+    public Sprite MoveSprite;
+    public Background Background;
+    public GameObject Bottom;
+    public KeyCode JKey;
+    public KeyCode RKey;
+    public KeyCode BKey;
+    public KeyCode YKey;
+
     /// <summary>
     /// Joystick buttons 0 to 3 are mapped to jump, red, blue and yellow. Serialized values may
     /// replace them.
