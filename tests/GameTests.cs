@@ -56,16 +56,20 @@ public class JobTests
 	[Fact]
 	public void KeyboardPlayerMovesRightAndJumps()
 	{
-		string line = Game.Play(1, "D Space");
-		Assert.Contains("Player1 (-4, 1) v=(10, 9.02) Jump flip=True", line);
+		string step = Game.Play(1, "A");
+		Assert.Contains("Player1 (-6, 0) v=(-10, 0) Move flip=False", step);
+		Assert.EndsWith("sounds MoveSound,MoveSound", step);
+		string line = Host.Frame("D Space");
+		Assert.Contains("Player1 (-5, 1) v=(10, 9.02) Jump flip=True", line);
 		Assert.Contains("sounds JumpSound", line);
 	}
 
 	[Fact]
 	public void JoystickPlayerMovesByTheAxisAndJumps()
 	{
-		string line = Game.Play(1, "x=0.5 Joystick1Button0");
-		Assert.Contains("Player2 (5.5, 1) v=(5, 9.02) Jump flip=True", line);
+		Assert.EndsWith("v=(5, 0) Move flip=True | RedPlatform on | YellowPlatform on | BluePlatform on | paused=False | sounds MoveSound", Game.Play(1, "x=0.5"));
+		string line = Host.Frame("x=-1 Joystick1Button0");
+		Assert.Contains("Player2 (4.5, 1) v=(-10, 9.02) Jump flip=False", line);
 		Assert.Contains("sounds JumpSound", line);
 	}
 
