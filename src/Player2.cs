@@ -61,9 +61,9 @@ public partial class Player2 : MonoBehaviour {
 			}
 		}
 
-		// The shared "Horizontal" axis is scaled by MoveSpeed, so analog input gives partial
-		// speed. Keyboard arrows mapped to this axis also move this player.
-		speed.x = Input.GetAxis("Horizontal") * MoveSpeed;
+		// The joystick's own horizontal axis is scaled by MoveSpeed, so analog input gives partial
+		// speed. Player1's keys are not mapped to this axis.
+		speed.x = Input.GetAxis("Joystick1 Horizontal") * MoveSpeed;
 
 		GetComponent<SpriteRenderer>().flipX = (speed.x > 0f);
 		// The step sound only plays on the ground and only when the audio source is silent.

@@ -57,8 +57,8 @@ public class JobTests
 	public void KeyboardPlayerMovesRightAndJumps()
 	{
 		string step = Game.Play(1, "A");
-		Assert.Contains("Player1 (-6, 0) v=(-10, 0) Move flip=False", step);
-		Assert.EndsWith("sounds MoveSound,MoveSound", step);
+		Assert.Contains("Player1 (-6, 0) v=(-10, 0) Move flip=False | Player2 (5, 0) v=(0, 0)", step);
+		Assert.EndsWith("sounds MoveSound", step);
 		string line = Host.Frame("D Space");
 		Assert.Contains("Player1 (-5, 1) v=(10, 9.02) Jump flip=True", line);
 		Assert.Contains("sounds JumpSound", line);

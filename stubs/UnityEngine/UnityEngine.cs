@@ -216,8 +216,9 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
+		// "Horizontal", Unity's default axis, also reads the arrow keys and A/D; other axes read the joystick alone.
 		public static float GetAxis(string axisName) =>
-			axis ?? (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? -1f : GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f);
+			axis ?? (axisName != "Horizontal" ? 0f : GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? -1f : GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f);
 	}
 
 	public static class Time
