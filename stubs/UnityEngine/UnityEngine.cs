@@ -106,8 +106,8 @@ namespace UnityEngine
 
 	public struct Vector3
 	{
-		public float x, y, z;
-		public Vector3(float x, float y, float z = 0f) { this.x = x; this.y = y; this.z = z; }
+		public float x, y;
+		public Vector3(float x, float y) { this.x = x; this.y = y; }
 		public override string ToString() => $"({x:0.##}, {y:0.##})";
 	}
 
