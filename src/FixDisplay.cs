@@ -13,7 +13,7 @@ public partial class FixDisplay : MonoBehaviour {
 
 		float targetaspect = 16.0f / 9.0f;
  
-		float windowaspect = (float)Screen.width / (float)Screen.height;
+		float windowaspect = (float)Screen.width / Screen.height;
 		// For example, a 4:3 window gives 1.333 / 1.778 = 0.75, so the view is 75% tall with bands
 		// above and below.
 		float scaleheight = windowaspect / targetaspect;
@@ -55,11 +55,11 @@ public partial class FixDisplay : MonoBehaviour {
 		if (Application.isEditor)
 			return;
  
-		Rect backgroundColor_Orig = Camera.main.rect;  //単に今の状態を，一回どっかに保存してるだけの処理
+		Rect originalRect = Camera.main.rect;  //単に今の状態を，一回どっかに保存してるだけの処理
 		Rect fullScreenRect = new Rect(0f, 0f, 1f, 1f);  //フルスクリーン
 		Camera.main.rect = fullScreenRect;  //とにかくフルスクリーンにする
 		GL.Clear(true, true, Color.black);
-		Camera.main.rect = backgroundColor_Orig;  //画面全体を「黒」でクリアしたら，大きさを収める処理
+		Camera.main.rect = originalRect;  //画面全体を「黒」でクリアしたら，大きさを収める処理
 	}
 
 	void Start () {
