@@ -5,7 +5,7 @@ public partial class Player1 : MonoBehaviour {
 
     public float JumpSpeed;
     public float MoveSpeed;
-    private int isGrounded;
+    private int jumpCount;
     private float lastSwitchTime;
     public AudioClip JumpSound;
     public AudioClip MoveSound;
@@ -34,12 +34,12 @@ public partial class Player1 : MonoBehaviour {
 
 		if (Input.GetKeyDown(KeyCode.Space) || Input.GetKeyDown(KeyCode.W))
 		{
-			// isGrounded counts jumps since landing, so only one jump is allowed until the next
+			// jumpCount counts jumps since landing, so only one jump is allowed until the next
 			// landing.
-			if (isGrounded < 1)
+			if (jumpCount < 1)
 			{
 				speed.y = JumpSpeed;
-				++isGrounded;
+				++jumpCount;
 				AudioSource aud1 = GetComponent<AudioSource>();
 				aud1.PlayOneShot(JumpSound);
 				GetComponent<SpriteRenderer>().sprite = JumpSprite;
@@ -63,7 +63,7 @@ public partial class Player1 : MonoBehaviour {
 		// The sprite faces right only while moving right, and faces left when standing still.
 		GetComponent<SpriteRenderer>().flipX = (speed.x > 0f);
 		// The step sound only plays on the ground and never overlaps another clip on this source.
-		if (isGrounded == 0 && speed.x != 0)
+		if (jumpCount == 0 && speed.x != 0)
 		{
 			AudioSource aud = GetComponent<AudioSource>();
 			if (!aud.isPlaying)
@@ -115,7 +115,7 @@ public partial class Player1 : MonoBehaviour {
 		// resets the jump.
 		if (collision.relativeVelocity.y < 0)
 		{
-			isGrounded = 0;
+			jumpCount = 0;
 			GetComponent<SpriteRenderer>().sprite = MoveSprite;
 		}
 		// Touching Bottom reloads the current scene, which restarts the level for both players.

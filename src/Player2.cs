@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 public partial class Player2 : MonoBehaviour {
     public float JumpSpeed;
     public float MoveSpeed;
-    private int isGrounded;
+    private int jumpCount;
     private float lastSwitchTime;
     public AudioClip JumpSound;
     public AudioClip MoveSound;
@@ -51,10 +51,10 @@ public partial class Player2 : MonoBehaviour {
 
 		if (Input.GetKeyDown(JKey))
 		{
-			if (isGrounded < 1)
+			if (jumpCount < 1)
 			{
 				speed.y = JumpSpeed;
-				++isGrounded;
+				++jumpCount;
 				AudioSource aud1 = GetComponent<AudioSource>();
 				aud1.PlayOneShot(JumpSound);
 				GetComponent<SpriteRenderer>().sprite = JumpSprite;
@@ -67,7 +67,7 @@ public partial class Player2 : MonoBehaviour {
 
 		GetComponent<SpriteRenderer>().flipX = (speed.x > 0f);
 		// The step sound only plays on the ground and only when the audio source is silent.
-		if (isGrounded == 0 && speed.x != 0)
+		if (jumpCount == 0 && speed.x != 0)
 		{
 			AudioSource aud = GetComponent<AudioSource>();
 			if (!aud.isPlaying)
@@ -123,7 +123,7 @@ public partial class Player2 : MonoBehaviour {
 		// allowed jump.
 		if (collision.relativeVelocity.y < 0)
 		{
-			isGrounded = 0;
+			jumpCount = 0;
 			GetComponent<SpriteRenderer>().sprite = MoveSprite;
 		}
 		// Falling onto Bottom reloads the active scene, which resets the whole level.
