@@ -33,7 +33,7 @@ static class Game
 	public static Vector2 Velocity(string player) => Find(player).GetComponent<Rigidbody2D>().velocity;
 }
 
-public class JobTests
+public class GameplayTests
 {
 	[Fact]
 	public void TitlePlaysSlowWavesUntilAnyKeyStartsTheLevel()
