@@ -19,7 +19,7 @@ namespace UnityEngine
 		/// </summary>
 		public static GameObject Instantiate(GameObject original)
 		{
-			GameObject copy = new GameObject(original.name + "(Clone)") { tag = original.tag, activeSelf = original.activeSelf };
+			GameObject copy = new GameObject(original.name + "(Clone)");
 			copy.components.Clear();
 			foreach (Component component in original.components)
 			{
@@ -49,7 +49,7 @@ namespace UnityEngine
 			AddComponent<Transform>();
 		}
 
-		public bool activeSelf { get; internal set; } = true;
+		public bool activeSelf { get; private set; } = true;
 		public Transform transform => GetComponent<Transform>();
 
 		public void SetActive(bool value)
@@ -120,7 +120,7 @@ namespace UnityEngine
 
 	public struct Color
 	{
-		public float r, g, b, a;
+		public float a;
 		public static Color black => new Color { a = 1f };
 	}
 
